@@ -119,8 +119,8 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Settings are stored as 2 for on and 1 for off. A missing key reads as 0 and counts as off,
-    /// so sound and music start muted until a value is saved.
+    /// Settings are stored as 2 for on and 1 for off. A missing key reads as 0 and counts as on,
+    /// as MainMenuPassInfo reads it.
     /// </summary>
     private void OnEnable()
     {
@@ -135,7 +135,7 @@ public class AudioManager : MonoBehaviour
         }
         else
         {
-            playMusic = false;
+            playMusic = true;
         }
 
         int toggleSoundsPlay = PlayerPrefs.GetInt("doPlaySound");
@@ -149,7 +149,7 @@ public class AudioManager : MonoBehaviour
         }
         else
         {
-            playSounds = false;
+            playSounds = true;
         }
     }
 }

@@ -102,12 +102,12 @@ public class MainMenuPassInfo : MonoBehaviour
     private void OnEnable()
     {
         //Dungeon Size
-        dungeonSize = PlayerPrefs.GetInt("dungeonSize");
+        dungeonSize = PlayerPrefs.GetInt("dungeonSize", 1);
 
         //Sound
         playMusic = PlayerPrefs.GetInt("doPlayMusic");
-        // GetInt returns 0 for a missing key, so on first run dungeonSize is 0 and OptionsOpen
-        // shows Tiny.
+        // A missing dungeonSize reads as 1 (Tiny), so the first run saves a size that fills the
+        // room lists; a missing sound setting reads as 0.
         playSound = PlayerPrefs.GetInt("doPlaySound");
 
         //Music bool
