@@ -54,12 +54,11 @@ public static class Scenes
         audio.sounds = new[] { MakeSound("MenuMusic", loop: true) };
         audio.infoPass = info.gameObject;
 
-        var canvas = Make("Canvas");
-        MakeButton("Play", canvas.transform, manager.StartGame);
-        MakeButton("Quit", canvas.transform, manager.Quit);
-        var options = Make("Options Panel", canvas.transform);
+        MakeButton("Play", null, manager.StartGame);
+        MakeButton("Quit", null, manager.Quit);
+        var options = Make("Options Panel");
         options.SetActive(false);
-        MakeButton("Options", canvas.transform, () => { options.SetActive(true); info.OptionsOpen(); });
+        MakeButton("Options", null, () => { options.SetActive(true); info.OptionsOpen(); });
         info.tinyButton = MakeButton("Tiny", options.transform, info.Tiny);
         info.smallButton = MakeButton("Small", options.transform, info.Small);
         info.mediumButton = MakeButton("Medium", options.transform, info.Medium);

@@ -41,7 +41,7 @@ public class GenerationTests
         Assert.True(Play.Mover.enteredTrigger);
         Assert.Equal("All Walls", Play.RoomName(Play.Children("RoomContainer").Single().gameObject));
         var boss = Play.Children("EnemyContainer").Single();
-        Assert.Equal("Boss", boss.tag);
+        Assert.Equal("Boss", boss.gameObject.tag);
         Assert.InRange(boss.position.x, path[^1].x - 6, path[^1].x + 6);
         Assert.InRange(boss.position.y, path[^1].y - 6, path[^1].y + 6);
     }

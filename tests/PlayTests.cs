@@ -26,7 +26,7 @@ public class PlayTests
         Assert.Equal(1, Play.Mover.split);
         Assert.Equal(4.7f, Play.Mover.speed, 3);
         var clone = Assert.Single(Play.Children("CloneContainer"));
-        Assert.Equal("Clone", clone.tag);
+        Assert.Equal("Clone", clone.gameObject.tag);
         Assert.Equal(0.87f, clone.localScale.x, 3);
         Assert.InRange((clone.position - Play.Player.transform.position).magnitude, 0, 1.5f);
         Assert.Equal(4f, Camera.main.orthographicSize);

@@ -51,7 +51,6 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => World.SetActive(this, value);
-        public bool CompareTag(string t) => tagName == t;
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T AddComponent<T>() where T : Component => (T)World.AddComponent(this, typeof(T));
@@ -80,18 +79,17 @@ namespace UnityEngine
         internal bool awoken, started;
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public override string name { get => owner.name; set => owner.name = value; }
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public bool CompareTag(string t) => owner.CompareTag(t);
+        public bool CompareTag(string t) => owner.tag == t;
     }
 
     public class Behaviour : Component
     {
         internal bool on = true;
         public bool enabled { get => on; set => World.SetEnabled(this, value); }
-        public bool isActiveAndEnabled => on && owner.activeInHierarchy;
+        internal bool isActiveAndEnabled => on && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
