@@ -14,10 +14,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1, pitch = 1;
         public bool loop;
-        bool playing;
-
         /// <summary>A blank clip has no length, so only a looping sound goes on playing.</summary>
-        public bool isPlaying => playing;
+        bool playing;
 
         public void Play()
         {

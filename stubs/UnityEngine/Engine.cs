@@ -9,10 +9,10 @@ namespace UnityEngine
     {
         public static float deltaTime => 0.02f;
         public static float fixedDeltaTime => 0.02f;
-        public static float time { get; internal set; }
+        internal static float time { get; set; }
     }
 
-    public enum KeyCode { None, Space, Escape, E, Q }
+    public enum KeyCode { Space, Escape, E, Q }
 
     public static class Input
     {

@@ -8,10 +8,9 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2 Size => default;
         long cachedStamp = -1;
-        Vector2 cachedSize, cachedOffset;
+        Vector2 cachedSize;
         Bounds cachedBox;
 
         /// <summary>The world box around the collider, its scale and rotation included.</summary>
@@ -21,14 +20,14 @@ namespace UnityEngine
             {
                 long stamp = transform.stamp;
                 Vector2 size = Size;
-                if (stamp == cachedStamp && size.x == cachedSize.x && size.y == cachedSize.y && offset.x == cachedOffset.x && offset.y == cachedOffset.y)
+                if (stamp == cachedStamp && size.x == cachedSize.x && size.y == cachedSize.y)
                     return cachedBox;
                 Vector3 scale = transform.lossyScale;
                 float halfX = Math.Abs(size.x * scale.x) / 2, halfY = Math.Abs(size.y * scale.y) / 2;
                 double r = transform.angle * Math.PI / 180;
                 float c = (float)Math.Abs(Math.Cos(r)), s = (float)Math.Abs(Math.Sin(r));
-                var box = new Bounds { center = transform.TransformPoint(offset), extents = new Vector3(c * halfX + s * halfY, s * halfX + c * halfY, 0) };
-                (cachedStamp, cachedSize, cachedOffset) = (stamp, size, offset);
+                var box = new Bounds { center = transform.TransformPoint(Vector3.zero), extents = new Vector3(c * halfX + s * halfY, s * halfX + c * halfY, 0) };
+                (cachedStamp, cachedSize) = (stamp, size);
                 return cachedBox = box;
             }
         }
@@ -63,18 +62,13 @@ namespace UnityEngine
         const float Cell = 4f;
         internal static HashSet<(int, int)> contacts = new HashSet<(int, int)>();
 
-        /// <summary>Moves bodies by their velocity, then reports every pair of colliders that starts to overlap,
-        /// where at least one of the two objects has a Rigidbody2D: OnTriggerEnter2D when either is a trigger,
-        /// else OnCollisionEnter2D. The colliders of bodies go into a grid of cells, where every collider looks for them.</summary>
+        /// <summary>Reports every pair of colliders that starts to overlap, where at least one of the two objects
+        /// has a Rigidbody2D: OnTriggerEnter2D when either is a trigger, else OnCollisionEnter2D. The colliders of bodies go into a grid of cells, where every collider looks for them.</summary>
         internal static void Step()
         {
             var bodyOwners = new HashSet<GameObject>();
             foreach (var body in World.bodies)
-            {
-                if (body.destroyed || !body.gameObject.activeInHierarchy) continue;
-                bodyOwners.Add(body.owner);
-                if (body.velocity.x != 0 || body.velocity.y != 0) body.position += body.velocity * Time.fixedDeltaTime;
-            }
+                if (!body.destroyed && body.gameObject.activeInHierarchy) bodyOwners.Add(body.owner);
 
             var live = new List<(Collider2D collider, Bounds box, bool body)>(World.colliders.Count);
             foreach (var c in World.colliders)
