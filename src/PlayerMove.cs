@@ -113,11 +113,12 @@ public class PlayerMove : MonoBehaviour
             //If there are any clones or player left
             if (split > 0 && cloneContainer.transform.childCount == 0 && destroyed == false)
             {
-                // While destroyed is false, losing every clone puts split and speed back to their
-                // base values.
+                // Losing every clone puts split and speed back to their base values, except in the
+                // physics step right after a hit, which has already taken its clone off split.
                 split = 0;
                 speed = startSpeed;
             }
+            destroyed = false;
         }
     }
 
@@ -242,18 +243,23 @@ public class PlayerMove : MonoBehaviour
         {
             audioClip.PlaySound("Hurt");
             // With clones alive, a hit clone destroys itself and a hit player loses a random
-            // clone; destroyed then stops FixedUpdate's reset of split and speed.
+            // clone; either way the player's split drops by one and 0.3 speed returns, as on a join.
             if (cloneContainer.transform.childCount > 0)
             {
                 if(gameObject.tag != "Player")
                 {
                     Destroy(gameObject);
-                    GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMove>().destroyed = true;
+                    var player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMove>();
+                    player.destroyed = true;
+                    player.split -= 1;
+                    player.speed = player.speed + 0.3f;
                     return;
                 }
                 int index = Random.Range(0, cloneContainer.transform.childCount);
                 Destroy(cloneContainer.transform.GetChild(index).gameObject);
                 destroyed = true;
+                split -= 1;
+                speed = speed + 0.3f;
             }
             else
             {

@@ -158,7 +158,7 @@ public class RoomTemplates : MonoBehaviour
                     // Rooms are still being added, so the settle check starts over with a full
                     // countdown.
                     isdonemaybe = false;
-                    if(waitTime >= 0)
+                    if(waitTime <= 0)
                     {
                         waitTime = waitTimeStart;
                     }

@@ -78,7 +78,7 @@ public class PlayTests
     [Fact]
     public void AHitCostsACloneThenThePlayer()
     {
-        Play.Dungeon();
+        Play.Dungeon(seed: 6);
         Play.Run("press E", "wait 5");
         var enemyBullet = Resources.Load<GameObject>("Prefabs/EnemyBullet");
         Object.Instantiate(enemyBullet, Play.Player.transform.position, Quaternion.identity);
@@ -86,7 +86,24 @@ public class PlayTests
         Assert.Empty(Play.Children("CloneContainer"));
         Assert.True(Play.Player);
         Assert.Contains("[audio] Hurt plays", Play.Output.ToString());
+        Assert.Equal(0, Play.Mover.split);
+        Assert.Equal(5f, Play.Mover.speed, 3);
 
+        // Clones lost after a hit, here all three to one join, still put split and speed back.
+        Play.Run("press E", "wait 5", "press E", "wait 5", "press Q", "wait 5");
+        Assert.Empty(Play.Children("CloneContainer"));
+        Assert.Equal(0, Play.Mover.split);
+        Assert.Equal(5f, Play.Mover.speed, 3);
+
+        // A hit on a clone takes it off the player's split too.
+        Play.Run("press E", "wait 5", "press E", "wait 5");
+        var clone = Play.Children("CloneContainer").OrderByDescending(c => (c.position - Play.Player.transform.position).magnitude).First();
+        Object.Instantiate(enemyBullet, clone.position, Quaternion.identity);
+        Play.Run("wait 2");
+        Assert.Equal(1, Play.Mover.split);
+        Assert.Equal(4.7f, Play.Mover.speed, 3);
+
+        Play.Run("press Q", "wait 5");
         Object.Instantiate(enemyBullet, Play.Player.transform.position, Quaternion.identity);
         Play.Run("wait 2");
         Assert.False(Play.Player);
